@@ -1,0 +1,26 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Plays one pop animation state, then hides itself after that state's length.
+/// </summary>
+public class BubblePopVisualEffect : VisualEffect 
+{
+    [SerializeField] private Animator anim;
+    [SerializeField] private string animKey;
+
+    public override void Spawn(Vector3 position) 
+    {
+        base.Spawn(position);
+        StartCoroutine(Effect());
+    }
+
+    private IEnumerator Effect()
+    {
+        anim.Play(animKey);
+        // Read straight after Play, so the wait length is whatever state the animator reports as
+        // current then.
+        yield return Utils.Yielder.GetTimeYielder(anim.GetCurrentAnimatorStateInfo(0).length);
+        gameObject.SetActive(false);
+    }
+}

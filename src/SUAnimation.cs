@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SUAnimation {
+
+    /// <summary>
+    /// The class has no members besides this empty constructor.
+    /// </summary>
+    public SUAnimation()
+    {
+    }
+}
