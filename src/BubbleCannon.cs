@@ -47,7 +47,7 @@ public class BubbleCannon : MonoBehaviour
 
 	private bool isSwaping = false;
 
-	List<UnityEngine.EventSystems.RaycastResult> hitResults = new List<RaycastResult> ();
+	List<UnityEngine.EventSystems.RaycastResult> hitResults = new List<UnityEngine.EventSystems.RaycastResult> ();
 
 	public void ActiveFullRange (bool fullRange)
 	{

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Utils;
+using static Utils;
 using System.Collections;
 
 public class BubbleGridExecutor {

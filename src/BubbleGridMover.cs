@@ -1,5 +1,5 @@
 using System.Collections;
-using Utils;
+using static Utils;
 using UnityEngine;
 
 /// <summary>

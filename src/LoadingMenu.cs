@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.SceneManagement;
-using Utils;
+using static Utils;
 public class LoadingMenu : MonoBehaviour
 {
     public SystemGenerator systemGenerator;

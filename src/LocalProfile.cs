@@ -87,8 +87,9 @@ public class LocalProfile : ProfileFactory<LocalUserProfile> {
 
     public void UnlockNextLevel(int level)
     {
-        // level + 1 must be below MAX_LEVEL. Calling this for the last level throws
-        // ArgumentOutOfRangeException.
+        // The last level has no next level to unlock.
+        if (level + 1 >= levels.Count)
+            return;
         var levelState = levels[level + 1];
         if (levelState.isLock)
         {

@@ -3,7 +3,7 @@ using DG.Tweening;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using System.Text;
-using Utils;
+using static Utils;
 
 /// <summary>
 /// In-game HUD panel: shot count, animated score, star meter, rescued-bird count and bird effects.

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Utils;
+using static Utils;
 using UnityEngine.UI;
 
 public class PopupWin : sPopup
@@ -105,10 +105,12 @@ public class PopupWin : sPopup
 		SoundSystem.soundEffects.PlaySoundEffect (winSound, 1.0f);
 
 		levelTitle.text = string.Format ("Levels {0}", GameSystem.Gameplay.gameSession.Level + 1);
-		// Both the won level and the next one are redrawn, and the map looks at the next level.
+		// Both the won level and the next one, if any, are redrawn, and the map looks at the next level.
 		GameSystem.WorldManager.UpdateScoreGraphicAtLevel (GameSystem.Gameplay.gameSession.Level);
-		GameSystem.WorldManager.UpdateScoreGraphicAtLevel (GameSystem.Gameplay.gameSession.Level + 1);
-		GameSystem.WorldManager.SetLookingAt (GameSystem.Gameplay.gameSession.Level + 1);
+		if (GameSystem.Gameplay.gameSession.Level + 1 < GameSystem.MAX_LEVEL) {
+			GameSystem.WorldManager.UpdateScoreGraphicAtLevel (GameSystem.Gameplay.gameSession.Level + 1);
+			GameSystem.WorldManager.SetLookingAt (GameSystem.Gameplay.gameSession.Level + 1);
+		}
 		
 		// The animation coroutine runs on; coins are granted straight away, not after it.
 		StartCoroutine (WinAnimation ());

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Utils;
+using static Utils;
 
 /// <summary>
 /// Slides the object from a start position back to the local position captured in Init.

@@ -21,7 +21,7 @@ public class SUCrossPromotion : BaseSUUnit
 	string key_userOpened = "__OPENED_ONCE__";
 	bool returnUser;
 
-	const string crossPromotionURL = "http://203.0.113.10/product/index.php/Global_advertise/get_android_ad";
+	[SerializeField] string crossPromotionURL = "http://203.0.113.10/product/index.php/Global_advertise/get_android_ad";
 	/// <summary>
 	/// Static, so every instance shares it and it survives scene loads; ShowPopup and HidePopup do
 	/// nothing until it is true.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Utils;
+using static Utils;
 /// <summary>
 /// Moves a fired bubble each frame, bouncing it off the side walls and deciding where it stops:
 /// pushing, sweeping, exploding or snapping into a grid cell.

@@ -5,7 +5,7 @@ using GoogleMobileAds.Api;
 /// Loads a bottom banner and an interstitial, reloading the interstitial after each close or failed
 /// load.
 /// </summary>
-public class GoogleAdmob : BaseThirdParty {
+public class SUAdmob : BaseSUUnit {
 
     [SerializeField]
     private string AndroidBannerId;

@@ -1,10 +1,10 @@
 using UnityEngine;
-using Utils;
+using static Utils;
 
 /// <summary>
 /// Starts a Google Analytics session and logs screens, logging any exception rather than throwing.
 /// </summary>
-public class GoogleAnalytics : BaseThirdParty
+public class SUAnalytics : BaseSUUnit
 {
     private GoogleAnalyticsV4 analytics;
 

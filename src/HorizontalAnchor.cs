@@ -1,0 +1,4 @@
+public enum HorizontalAnchor
+{
+    Left, Right
+}

@@ -1,0 +1,1 @@
+public delegate void callback<T>(T value);
