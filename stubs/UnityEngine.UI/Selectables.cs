@@ -1,0 +1,41 @@
+// Stand-in for UnityEngine.UI's Selectable, Button and Slider (Unity UI, not available here): state and click event, no drawing.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Selectable : UIBehaviour
+    {
+        [SerializeField] bool m_Interactable = true;
+        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
+    }
+
+    public class Button : Selectable
+    {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+
+        // Serialized, so Instantiate copies its persistent listeners.
+        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+    }
+
+    public class Slider : Selectable
+    {
+        [SerializeField] float m_MinValue;
+        [SerializeField] float m_MaxValue = 1;
+        [SerializeField] bool m_WholeNumbers;
+        [SerializeField] float m_Value;
+
+        public float minValue { get => m_MinValue; set { m_MinValue = value; m_Value = Clamp(m_Value); } }
+        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; m_Value = Clamp(m_Value); } }
+        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; m_Value = Clamp(m_Value); } }
+        public float value { get => m_Value; set => m_Value = Clamp(value); }
+
+        float Clamp(float v)
+        {
+            if (m_WholeNumbers) v = (float)Math.Round(v);
+            return v < m_MinValue ? m_MinValue : v > m_MaxValue ? m_MaxValue : v;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for UnityEngine's LayerMask (Unity engine, not available here): a bit mask of layers, convertible to int.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct LayerMask
+    {
+        [SerializeField] int m_Mask;
+        public int value { get => m_Mask; set => m_Mask = value; }
+        public static implicit operator int(LayerMask m) => m.m_Mask;
+        public static implicit operator LayerMask(int i) => new LayerMask { m_Mask = i };
+    }
+}
