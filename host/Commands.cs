@@ -89,7 +89,7 @@ public class Commands
     }
 
     /// <summary>
-    /// The screen as text: current panel, shown popups, texts, buttons, sprites and playing sounds.
+    /// The screen as text: current panel, shown popups, texts, images, buttons, sprites and playing sounds.
     /// </summary>
     public void Show()
     {
@@ -100,8 +100,16 @@ public class Commands
             output.WriteLine("popup " + popup.name);
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
             output.WriteLine("text " + PathOf(text.transform) + ": " + text.text);
+        foreach (Image image in UnityEngine.Object.FindObjectsOfType<Image>())
+        {
+            if (image.sprite != null && image.GetComponent<Button>() == null)
+                output.WriteLine("image " + PathOf(image.transform) + ": " + image.sprite.name);
+        }
         foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>())
-            output.WriteLine("button " + PathOf(button.transform) + (button.interactable ? "" : " (not interactable)"));
+        {
+            Image image = button.GetComponent<Image>();
+            output.WriteLine("button " + PathOf(button.transform) + (image == null || image.sprite == null ? "" : ": " + image.sprite.name) + (button.interactable ? "" : " (not interactable)"));
+        }
         Camera cam = Camera.main;
         foreach (SpriteRenderer sr in UnityEngine.Object.FindObjectsOfType<SpriteRenderer>())
         {
