@@ -2,7 +2,6 @@
 // scene 1 (main), every script of src/ with its serialized fields set as the scripts expect.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -88,25 +87,6 @@ public static class GameScenes
 
     static void Set(object target, string field, object value) => GameAssets.Set(target, field, value);
 
-    /// <summary>
-    /// An instance of a private [Serializable] class nested in owner, with its fields set.
-    /// </summary>
-    static object Nested(Type owner, string type, params object[] fieldValue)
-    {
-        object o = Activator.CreateInstance(owner.GetNestedType(type, BindingFlags.NonPublic | BindingFlags.Public), true);
-        for (int i = 0; i < fieldValue.Length; i += 2)
-            Set(o, (string)fieldValue[i], fieldValue[i + 1]);
-        return o;
-    }
-
-    static Array Arr(Type owner, string type, List<object> items)
-    {
-        Array a = Array.CreateInstance(owner.GetNestedType(type, BindingFlags.NonPublic | BindingFlags.Public), items.Count);
-        for (int i = 0; i < items.Count; i++)
-            a.SetValue(items[i], i);
-        return a;
-    }
-
     static GroupUIImageInfo Toggle(Image target, string name)
     {
         return new GroupUIImageInfo { target = target, on = GameAssets.Sprite(name + "_on"), off = GameAssets.Sprite(name + "_off") };
@@ -116,9 +96,9 @@ public static class GameScenes
     {
         List<object> infos = new List<object>();
         foreach (string id in ids)
-            infos.Add(Nested(typeof(BaseVisualDictionary), "VisualEffectInformation", "id", id, "obj", GameAssets.Effect(id)));
+            infos.Add(GameAssets.Make(typeof(BaseVisualDictionary), "VisualEffectInformation", "id", id, "obj", GameAssets.Effect(id)));
         Set(dict, "rootPosition", root);
-        Set(dict, "infos", Arr(typeof(BaseVisualDictionary), "VisualEffectInformation", infos));
+        Set(dict, "infos", infos.ToArray());
     }
 
     // ---------------------------------------------------------------- scene 1
@@ -247,8 +227,8 @@ public static class GameScenes
         cannon.speed = 14;
         List<object> shootables = new List<object>();
         foreach (int id in new[] { 1, 2, 3, 4, 5, 6, BehaviourDictionary.TYPE_MINE })
-            shootables.Add(Nested(typeof(BubbleCannon), "Shootable", "id", id, "sprite", GameAssets.Sprite("aim_" + id)));
-        Set(cannon, "shootables", Arr(typeof(BubbleCannon), "Shootable", shootables));
+            shootables.Add(GameAssets.Make(typeof(BubbleCannon), "Shootable", "id", id, "sprite", GameAssets.Sprite("aim_" + id)));
+        Set(cannon, "shootables", shootables.ToArray());
         Set(cannon, "factory", factory);
         Set(cannon, "aimObjects", aims.ToArray());
         Set(cannon, "shootContainer", shootContainer);
@@ -293,6 +273,7 @@ public static class GameScenes
     static void BuildUI(GameObject homeObj, GameObject worldObj, GameObject gameplayObj, BubbleCannon cannon, string crossPromotionUrl)
     {
         Transform canvas = Obj("Canvas", null, 0, 0, true).transform;
+        canvas.gameObject.AddComponent<CustomRaycaster>();
 
         // Home panel, the default one.
         GameObject homePanel = Obj("HomePanel", canvas, 0, 0, true);
@@ -384,7 +365,7 @@ public static class GameScenes
             Set(starFx, "animTime", 1f);
             Set(starFx, "particle", fx.AddComponent<ParticleSystem>());
             fx.SetActive(false);
-            stars[i] = Nested(typeof(PanelGameplay), "StarInformation", "transform", star.transform, "image", star, "starFx", starFx, "sound", "star" + (i + 1));
+            stars[i] = GameAssets.Make(typeof(PanelGameplay), "StarInformation", "transform", star.transform, "image", star, "starFx", starFx, "sound", "star" + (i + 1));
         }
         Transform duckCounter = Obj("DuckCounter", p, -300, 580, true).transform;
         Btn("Pause", p, () => gameplay.Pause());
@@ -512,7 +493,8 @@ public static class GameScenes
         PopupNotEnoughCoins notEnough = Popup<PopupNotEnoughCoins>(popups, "NotEnoughCoinsPopup", (t, p) =>
         {
             Label("NotEnoughText", t, "Not enough coins");
-            addCoin = Btn("MoreCoins", t, () => p().GetMoreCoins()).gameObject;
+            Btn("MoreCoins", t, () => p().GetMoreCoins());
+            addCoin = Img("AddCoinIcon", t, "add_coin").gameObject;
             ok = Btn("NotEnoughOk", t, () => p().Close()).gameObject;
         });
         Set(notEnough, "buttonAddCoin", addCoin);
@@ -529,7 +511,7 @@ public static class GameScenes
             tutorial1.SetActive(false);
             Btn("TutorialClose", t, () => p().Close());
         });
-        Set(tutorial, "tutorials", Arr(typeof(PopupTutorial), "TutorialInfo", new List<object> { Nested(typeof(PopupTutorial), "TutorialInfo", "id", 1, "obj", tutorial1) }));
+        Set(tutorial, "tutorials", new[] { GameAssets.Make(typeof(PopupTutorial), "TutorialInfo", "id", 1, "obj", tutorial1) });
         Set(tutorial, "buttonSound", "button");
 
         PopupGameResult result = Popup<PopupGameResult>(popups, "GameResultPopup", (t, p) =>
