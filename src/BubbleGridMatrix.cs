@@ -233,7 +233,7 @@ public class BubbleGridMatrix
 					&& Utils.Math.CheckDistanceOutMagnitudeOptimized(worldPosition, castResults[i].pos, smallestDist, out newDistance)
 					)
 				{
-					smallestDist = newDistance;
+					smallestDist = Mathf.Sqrt(newDistance);
 					resultPos = castResults[i].pos;
 					index = castResults[i].index;
 				}
@@ -301,7 +301,7 @@ public class BubbleGridMatrix
 			}
 
 			// Bottom left
-			if (x - 1 >= 0 && y - 1 >= 0 && GetBubbleAt((y - 1) * GridWidth + x - 1) == null && (HasAnyNeighbour(x, y - 1) || y - 1 == 0))
+			if (x - 1 >= 0 && y - 1 >= 0 && GetBubbleAt((y - 1) * GridWidth + x - 1) == null && (HasAnyNeighbour(x - 1, y - 1) || y - 1 == 0))
 			{
 				castResults[5].SetData((y - 1) * GridWidth + x - 1, GetBubblePosition(x - 1, y - 1));
 			}
@@ -336,7 +336,7 @@ public class BubbleGridMatrix
 			}
 
 			// Bottom right ( NEXT TO TOP LEFT )
-			if ((y + 1) * GridWidth + x > bubbleList.Count || GetBubbleAt((y + 1) * GridWidth + x) == null && HasAnyNeighbour(x, y + 1))
+			if (((y + 1) * GridWidth + x > bubbleList.Count || GetBubbleAt((y + 1) * GridWidth + x) == null) && HasAnyNeighbour(x, y + 1))
 			{
 				castResults[3].SetData((y + 1) * GridWidth + x, GetBubblePosition(x, y + 1));
 			}
@@ -367,8 +367,7 @@ public class BubbleGridMatrix
 
 	private bool HasAnyNeighbour(int x, int y)
 	{
-		// Any cell past the list end is treated as occupied here, so cells on the last allocated
-		// row always report a neighbour.
+		// A cell past the list end is empty, so it is no neighbour.
 		if (y % 2 == 0)
 		{
 			// case 0 : left side
@@ -385,7 +384,7 @@ public class BubbleGridMatrix
 
 			// Bottom right
 			if (x < GridWidth - 1
-			    && ((y + 1) * GridWidth + x > bubbleList.Count || GetBubbleAt((y + 1) * GridWidth + x) != null))
+			    && ((y + 1) * GridWidth + x < bubbleList.Count && GetBubbleAt((y + 1) * GridWidth + x) != null))
 			{
 				return true;
 			}
@@ -404,7 +403,7 @@ public class BubbleGridMatrix
 
 			// Bottom left
 			if (x - 1 >= 0
-			    && ((y + 1) * GridWidth + (x - 1) > bubbleList.Count || GetBubbleAt((y + 1) * GridWidth + x - 1) != null))
+			    && ((y + 1) * GridWidth + (x - 1) < bubbleList.Count && GetBubbleAt((y + 1) * GridWidth + x - 1) != null))
 			{
 				return true;
 			}
@@ -424,7 +423,7 @@ public class BubbleGridMatrix
 			}
 
 			// Bottom right ( NEXT TO TOP LEFT )
-			if (((y + 1) * GridWidth + x > bubbleList.Count || GetBubbleAt((y + 1) * GridWidth + x) != null))
+			if (((y + 1) * GridWidth + x < bubbleList.Count && GetBubbleAt((y + 1) * GridWidth + x) != null))
 			{
 				return true;
 			}
@@ -443,7 +442,7 @@ public class BubbleGridMatrix
 
 			// Bottom left ( NEXT TO  TOP RIGHT )
 			if (x + 1 < GridWidth
-			    && ((y + 1) * GridWidth + (x + 1) > bubbleList.Count || GetBubbleAt((y + 1) * GridWidth + x + 1) != null)
+			    && ((y + 1) * GridWidth + (x + 1) < bubbleList.Count && GetBubbleAt((y + 1) * GridWidth + x + 1) != null)
 			    )
 			{
 				return true;
