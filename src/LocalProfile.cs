@@ -71,6 +71,8 @@ public class LocalProfile : ProfileFactory<LocalUserProfile> {
             // levelNumb is rewritten from the list position, so saved values do not matter.
             levels[i].levelNumb = i;
         }
+        // The save data holds the same padded or trimmed list, so highestLevel sees only these levels.
+        profile.data.SetLevel(levels.ToArray());
     }
 
     public void SetScore(int level, int score, int star)
