@@ -33,33 +33,9 @@ public class FlowTests
 
     static GameSession Session => GameSystem.Gameplay.gameSession;
 
-    static bool Shown(PlayedGame g, string popup) => g.Show().Contains("popup " + popup + "\n");
 
     // From home, plays the highest open level (tutorial closed if it shows).
     static void Play(PlayedGame g) => g.Do("click Play", "wait 2", "click TutorialClose", "wait 1");
-
-    // Taps the map icon of level n (1-based) where the screen shows it.
-    static void TapLevel(PlayedGame g, int n)
-    {
-        string line = g.Show().Split('\n').First(l => l.Contains($"Points/Point{n}/LevelInstance(Clone)/Icon:"));
-        g.Do("tap " + line.Substring(line.LastIndexOf(" at ") + 4));
-    }
-
-    // Shoots until the cannon is empty or no duck is left, each shot at the lowest bubble of its colour (this wins
-    // the levels here, Random being seeded) or, with lose, of another colour; returns when the last shot has landed.
-    static void Shoot(PlayedGame g, bool lose = false)
-    {
-        BubbleGridManager grid = GameSystem.Gameplay.GridManager;
-        for (int tries = 0; tries < 60 && Session.ShotCount > 0 && !grid.matrix.IsGameOver(); tries++)
-        {
-            string main = GameObject.Find("MainBullet")?.GetComponent<SpriteRenderer>().sprite?.name;
-            int id = main == null ? 0 : int.Parse(main.Substring(7));
-            Bubble target = grid.matrix.bubbleList.Where(b => b != null && (b.swipeId == id) != lose).OrderBy(b => b.transform.position.y).FirstOrDefault();
-            g.ShootAt(target != null ? target.transform.position : new Vector3(0, 3, 0), 0.05f);
-            for (int i = 0; i < 100 && !grid.isReadyForNextShot && !grid.matrix.IsGameOver(); i++)
-                g.Do("wait 0.05");
-        }
-    }
 
     // Runs frames until done, at most 10 s of real time (the cross-promotion server answers in real time).
     static void Until(PlayedGame g, Func<bool> done)
@@ -70,7 +46,7 @@ public class FlowTests
 
     static void Win(PlayedGame g)
     {
-        Shoot(g);
+        g.ShootAll();
         g.Do("wait 10");
     }
 
@@ -81,7 +57,7 @@ public class FlowTests
     {
         using var g = new PlayedGame();
         Play(g);
-        Shoot(g);
+        g.ShootAll();
         // The remaining shots go one by one, and each scores ScorePerRemainingBubble.
         int left = Session.ShotCount;
         var shots = new List<string>();
@@ -125,10 +101,10 @@ public class FlowTests
         Assert.Contains("Point2/LevelInstance(Clone)/Icon: icon_normal", map);
         Assert.Equal("15", g.Text("WorldCoins"));
         Vector3 level2 = GameSystem.WorldManager.GetLevelPosition(1), bird = GameObject.Find("Bird").transform.position;
-        Assert.True(Vector3.Distance(bird, level2) > 0.1f && !Shown(g, "PrestartPopup"), "the bird is still on its way");
+        Assert.True(Vector3.Distance(bird, level2) > 0.1f && !g.Shows("PrestartPopup"), "the bird is still on its way");
         g.Do("wait 2");
         Assert.Equal(level2, GameObject.Find("Bird").transform.position);
-        Assert.True(Shown(g, "PrestartPopup"));
+        Assert.True(g.Shows("PrestartPopup"));
         Assert.Equal("Level 2", g.Text("PrestartLevel"));
         Assert.Equal("15", g.Text("PrestartCoins"));
     }
@@ -139,7 +115,7 @@ public class FlowTests
         var g = new PlayedGame(SavedProfile(6));
         Play(g);
         Win(g);
-        Assert.True(Shown(g, "WinPopup"));
+        Assert.True(g.Shows("WinPopup"));
         Assert.Equal("Levels 6", g.Text("WinTitle"));
         Assert.Equal((Session.Score, GameLevelState.STATE_UNLOCK_3), (Saved(g).data.Levels[5].score, Saved(g).data.Levels[5].state));
         // Next: no level after it, so its own prestart shows on the map.
@@ -151,7 +127,7 @@ public class FlowTests
         Play(again);
         Win(again);
         again.Do("click WinReplay", "wait 2");
-        Assert.False(Shown(again, "WinPopup"));
+        Assert.False(again.Shows("WinPopup"));
         Assert.Equal(("20", "Score: 0", 5), (again.Text("Shots"), again.Text("Score"), Session.Level));
     }
 
@@ -161,18 +137,18 @@ public class FlowTests
         using var g = new PlayedGame();
         Play(g);
         g.Printed();
-        Shoot(g, lose: true);
+        g.ShootAll(lose: true);
         g.Do("wait 1");
         string printed = g.Printed();
-        Assert.True(Shown(g, "LosePopup"));
+        Assert.True(g.Shows("LosePopup"));
         Assert.Equal(("0", "Levels 1"), (g.Text("Shots"), g.Text("LoseTitle")));
         Assert.Contains("Ads: interstitial Show\n", printed);
         // Restart: the level again.
         g.Do("click LoseRestart", "wait 2", "click TutorialClose", "wait 1");
-        Assert.False(Shown(g, "LosePopup"));
+        Assert.False(g.Shows("LosePopup"));
         Assert.Equal(("20", "Score: 0"), (g.Text("Shots"), g.Text("Score")));
         // Map: lose again, then the map.
-        Shoot(g, lose: true);
+        g.ShootAll(lose: true);
         g.Do("wait 1", "click LoseMap", "wait 1");
         string map = g.Show();
         Assert.StartsWith("panel WorldPanel", map);
@@ -190,10 +166,10 @@ public class FlowTests
         string Flying() => g.Show().Split('\n').Single(l => l.StartsWith("sprite Gameplay/Grid/Bubble(Clone)"));
         string flying = Flying();
         g.Do("wait 2");
-        Assert.True(Shown(g, "PausePopup"));
+        Assert.True(g.Shows("PausePopup"));
         Assert.Equal(flying, Flying());
         g.Do("click PauseResume", "wait 0.1");
-        Assert.False(Shown(g, "PausePopup"));
+        Assert.False(g.Shows("PausePopup"));
         Assert.NotEqual(flying, Flying());
         // Replay: the map with level 1's prestart over it, time running again.
         g.Do("wait 2", "click Pause", "click PauseReplay", "wait 1");
@@ -213,24 +189,24 @@ public class FlowTests
         var g = new PlayedGame(SavedProfile(3));
         Play(g);
         Win(g);
-        Assert.True(Shown(g, "RatePopup"));
-        Assert.False(Shown(g, "WinPopup"));
+        Assert.True(g.Shows("RatePopup"));
+        Assert.False(g.Shows("WinPopup"));
         g.Printed();
         g.Do("click RateNow", "wait 8");
         string printed = g.Printed();
         Assert.Contains("Application.OpenURL: https://example.com/store/witch-bubble-shooter/android\n", printed);
-        Assert.True(Shown(g, "WinPopup"));
+        Assert.True(g.Shows("WinPopup"));
         Assert.DoesNotContain("Ads: interstitial Show", printed);
         // Rated is kept: on the next start level 3 won again goes straight to the win popup, with an ad.
         using var again = g.Restart();
         again.Do("click World", "wait 1");
-        TapLevel(again, 3);
+        again.TapLevel(3);
         again.Do("click StartGame", "wait 2");
         again.Printed();
         Win(again);
         Assert.Contains("Ads: interstitial Show\n", again.Printed());
-        Assert.False(Shown(again, "RatePopup"));
-        Assert.True(Shown(again, "WinPopup"));
+        Assert.False(again.Shows("RatePopup"));
+        Assert.True(again.Shows("WinPopup"));
     }
 
     [Fact]
@@ -242,8 +218,8 @@ public class FlowTests
         g.Printed();
         g.Do("click RateCancel", "wait 8");
         Assert.Contains("Ads: interstitial Show\n", g.Printed());
-        Assert.True(Shown(g, "WinPopup"));
-        Assert.False(Shown(g, "RatePopup"));
+        Assert.True(g.Shows("WinPopup"));
+        Assert.False(g.Shows("RatePopup"));
         Assert.Equal(0, PlayerPrefs.GetInt("USER_RATE"));
     }
 
@@ -260,7 +236,7 @@ public class FlowTests
         g.Do("click Buy9Bombs");
         Assert.Equal(("0", 18), (g.Text("ShopCoins"), Saved(g).bombCount));
         g.Do("click Buy3Bombs", "wait 1");
-        Assert.True(Shown(g, "NotEnoughCoinsPopup"));
+        Assert.True(g.Shows("NotEnoughCoinsPopup"));
         Assert.Equal(("0", 18), (g.Text("ShopCoins"), Saved(g).bombCount));
         g.Do("click NotEnoughOk", "wait 1", "click ShopClose", "wait 1");
         Play(g);
@@ -324,7 +300,7 @@ public class FlowTests
         g.Printed();
         Play(g);
         Assert.EndsWith("Ads: banner Show", Banner(g.Printed()));
-        Shoot(g, lose: true);
+        g.ShootAll(lose: true);
         g.Do("wait 1");
         string printed = g.Printed();
         Assert.EndsWith("Ads: banner Hide", Banner(printed));
@@ -344,7 +320,7 @@ public class FlowTests
         g.Do("click World", "wait 1", "tap 260 300", "click StartGame", "wait 2", "click TutorialClose", "wait 1");
         Win(g);
         g.Do("click WinReplay", "wait 2", "click TutorialClose", "wait 1");
-        Shoot(g, lose: true);
+        g.ShootAll(lose: true);
         g.Do("wait 1", "click LoseMap", "wait 1", "key Escape", "wait 1");
         Assert.Equal(new[] { "Home Screen", "World Screen", "Gameplay - Level : 1", "Win Screen Level 1", "Gameplay - Level : 1",
             "Lose Screen Level 1", "World Screen", "Home Screen" },
@@ -394,7 +370,7 @@ public class FlowTests
         Assert.Contains("Point1/LevelInstance(Clone)/Stars: star_3", map);
         Assert.Contains("Point2/LevelInstance(Clone)/Icon: icon_normal", map);
         Assert.Contains("Point3/LevelInstance(Clone)/Icon: icon_lock", map);
-        TapLevel(again, 2);
+        again.TapLevel(2);
         again.Do("click StartGame", "wait 2");
         Assert.Equal("1", again.Text("BombCount"));
     }
@@ -506,14 +482,14 @@ public class FlowTests
         low.Printed();
         Win(low);
         Assert.DoesNotContain("Ads: interstitial Show", low.Printed());
-        Assert.True(Shown(low, "WinPopup"));
+        Assert.True(low.Shows("WinPopup"));
         low.Dispose();
         using var g = new PlayedGame(SavedProfile(4));
         Play(g);
         g.Printed();
         Win(g);
         Assert.Contains("Ads: interstitial Show\n", g.Printed());
-        Assert.False(Shown(g, "RatePopup"));
-        Assert.True(Shown(g, "WinPopup"));
+        Assert.False(g.Shows("RatePopup"));
+        Assert.True(g.Shows("WinPopup"));
     }
 }

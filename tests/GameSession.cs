@@ -71,6 +71,34 @@ public sealed class PlayedGame : IDisposable
         Do($"down {s.x:0} {s.y:0}", $"up {s.x:0} {s.y:0}", $"wait {settle}");
     }
 
+    /// <summary>True when the popup NAME shows.</summary>
+    public bool Shows(string popup) => Show().Contains("popup " + popup + "\n");
+
+    /// <summary>Taps the map icon of level n (1-based) where the screen shows it, and waits for its popup.</summary>
+    public void TapLevel(int n)
+    {
+        string line = Show().Split('\n').First(l => l.Contains($"Points/Point{n}/LevelInstance(Clone)/Icon:"));
+        Do("tap " + line.Substring(line.LastIndexOf(" at ") + 4), "wait 1");
+    }
+
+    /// <summary>
+    /// Shoots until the cannon is empty or no duck is left, each shot at the lowest bubble of the loaded colour (this
+    /// wins the shipped levels, Random being seeded) or, with lose, of another colour; returns when the last has landed.
+    /// </summary>
+    public void ShootAll(bool lose = false)
+    {
+        BubbleGridManager grid = GameSystem.Gameplay.GridManager;
+        for (int tries = 0; tries < 60 && GameSystem.Gameplay.gameSession.ShotCount > 0 && !grid.matrix.IsGameOver(); tries++)
+        {
+            string main = GameObject.Find("MainBullet")?.GetComponent<SpriteRenderer>().sprite?.name;
+            int id = main == null ? 0 : int.Parse(main.Substring(7));
+            Bubble target = grid.matrix.bubbleList.Where(b => b != null && (b.swipeId == id) != lose).OrderBy(b => b.transform.position.y).FirstOrDefault();
+            ShootAt(target != null ? target.transform.position : new Vector3(0, 3, 0), 0.05f);
+            for (int i = 0; i < 100 && !grid.isReadyForNextShot && !grid.matrix.IsGameOver(); i++)
+                Do("wait 0.05");
+        }
+    }
+
     /// <summary>A new start on the same PlayerPrefs file, as after quit.</summary>
     public PlayedGame Restart()
     {

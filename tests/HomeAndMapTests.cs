@@ -33,13 +33,11 @@ public class HomeAndMapTests
         return m.Groups[1].Value;
     }
 
-    static void TapLevel(PlayedGame g, int level) => g.Do("tap " + At(g.Show(), $"Point{level}/.*Icon"), "wait 1");
 
     static int Y(string show, string pattern) => int.Parse(At(show, pattern).Split(' ')[1]);
 
     static int AimDots(string show) => Regex.Matches(show, "^sprite Gameplay/AimLine/Aim", RegexOptions.Multiline).Count;
 
-    static bool Popup(PlayedGame g, string name) => g.Show().Contains("popup " + name + "\n");
 
     // Every cell of the level file is on screen as its bubble, in the order of the file.
     static void AssertGrid(string show, int level)
@@ -154,9 +152,9 @@ public class HomeAndMapTests
     {
         using var g = Progress(2);
         g.Do("click World");
-        TapLevel(g, 3);
-        Assert.False(Popup(g, "PrestartPopup"));
-        TapLevel(g, 1);
+        g.TapLevel(3);
+        Assert.False(g.Shows("PrestartPopup"));
+        g.TapLevel(1);
         string show = g.Show();
         Assert.Contains("popup PrestartPopup", show);
         Assert.Contains("PrestartLevel: Level 1", show);
@@ -168,7 +166,7 @@ public class HomeAndMapTests
     {
         using var g = new PlayedGame();
         g.Do("click World", Level1, "wait 1", "click BuyAimLine");
-        Assert.True(Popup(g, "NotEnoughCoinsPopup"));
+        Assert.True(g.Shows("NotEnoughCoinsPopup"));
         g.Do("click NotEnoughOk", "click ReturnWorld", "wait 1");
         Assert.DoesNotContain("popup ", g.Show());
 
@@ -187,7 +185,7 @@ public class HomeAndMapTests
         Assert.InRange(AimDots(g.Show()), 7, 24); // the plain line stops after 6 dots
 
         g.Do("up 360 900", "wait 3", "click Pause", "click PauseMap", "wait 1", Level1, "wait 1", "click BuyBomb");
-        Assert.True(Popup(g, "NotEnoughCoinsPopup"));
+        Assert.True(g.Shows("NotEnoughCoinsPopup"));
         Assert.Equal("10", g.Text("PrestartCoins"));
     }
 
@@ -277,18 +275,11 @@ public class HomeAndMapTests
     {
         using var g = Progress(1, 2);
         g.Do("click World");
-        TapLevel(g, 1);
+        g.TapLevel(1);
         g.Do("click StartGame", "wait 1", "click TutorialClose", "wait 2");
-        for (int shot = 0; shot < 25 && g.Text("Shots") != "0" && !Popup(g, "WinPopup"); shot++)
-        {
-            var main = GameObject.Find("MainBullet")?.GetComponent<SpriteRenderer>().sprite?.name;
-            if (main == null) break;
-            int id = int.Parse(main.Substring(7));
-            var target = GameSystem.Gameplay.GridManager.matrix.bubbleList.Where(b => b != null && b.swipeId == id).OrderBy(b => b.transform.position.y).FirstOrDefault();
-            g.ShootAt(target != null ? target.transform.position : new Vector3(0, 3, 0));
-        }
+        g.ShootAll();
         g.Do("wait 10");
-        Assert.True(Popup(g, "WinPopup"));
+        Assert.True(g.Shows("WinPopup"));
         g.Do("click WinNext", "wait 3");
         string show = g.Show();
         Assert.Contains("Point1" + Stars + "star_1", show);
