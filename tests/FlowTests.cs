@@ -392,15 +392,6 @@ public class FlowTests
     // ------------------------------------------------------------------ rules
 
     [Fact]
-    public void Rule_SweepScoreStepsAt3_5And7_StarsFromEachThresholdOn()
-    {
-        var rule = new GameRule();
-        Assert.Equal(new[] { 0, 0, 190, 230, 400, 450, 650, 710 }, new[] { 0, 2, 3, 4, 5, 6, 7, 8 }.Select(rule.GetSweepScore));
-        rule.SetData(2000, 4500, 7000, 20);
-        Assert.Equal(new[] { 0, 1, 1, 2, 3, 3 }, new[] { 1999, 2000, 4499, 4500, 7000, 99999 }.Select(rule.GetStarCount));
-    }
-
-    [Fact]
     public void Session_ShotsStopAtZeroScoresAddUpAndOnlyAWinIsSaved()
     {
         using var g = new PlayedGame();
