@@ -20,7 +20,7 @@ namespace GoogleMobileAds.Api
         public int Height { get; }
     }
 
-    public enum AdPosition { Top, Bottom }
+    public enum AdPosition { Bottom = 1 }
 
     public class AdFailedToLoadEventArgs : EventArgs
     {
@@ -32,8 +32,6 @@ namespace GoogleMobileAds.Api
         readonly string id;
         public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        // Stand-in extra: whether the banner is on screen (a loaded banner shows until hidden).
-        public bool IsShowing { get; private set; }
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
@@ -44,13 +42,11 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request)
         {
             Console.WriteLine($"Ads: banner LoadAd {id}");
-            IsShowing = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 
-        public void Show() { Console.WriteLine("Ads: banner Show"); IsShowing = true; }
-        public void Hide() { Console.WriteLine("Ads: banner Hide"); IsShowing = false; }
-        public void Destroy() { Console.WriteLine("Ads: banner Destroy"); IsShowing = false; }
+        public void Show() => Console.WriteLine("Ads: banner Show");
+        public void Hide() => Console.WriteLine("Ads: banner Hide");
     }
 
     public class InterstitialAd

@@ -6,9 +6,7 @@ namespace Spine
 {
     public class TrackEntry
     {
-        public string animationName;
         public bool Loop { get; set; }
-        public float Delay { get; set; }
         public float TrackTime { get; set; }
         public float Duration { get; set; }
         // Time on the previous entry's track clock at which this queued entry takes over.
@@ -29,8 +27,8 @@ namespace Spine
         // duration: an animation's length in seconds by name (1 second when null).
         public AnimationState(Func<string, float> duration = null) { this.duration = duration ?? (_ => 1f); }
 
-        TrackEntry Make(string name, bool loop, float delay) =>
-            new TrackEntry { animationName = name, Loop = loop, Delay = delay, Duration = Math.Max(0f, duration(name)) };
+        TrackEntry Make(string name, bool loop) =>
+            new TrackEntry { Loop = loop, Duration = Math.Max(0f, duration(name)) };
 
         List<TrackEntry> Queue(int track)
         {
@@ -40,7 +38,7 @@ namespace Spine
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            var e = Make(animationName, loop, 0);
+            var e = Make(animationName, loop);
             current[trackIndex] = e;
             Queue(trackIndex).Clear();
             return e;
@@ -50,7 +48,7 @@ namespace Spine
         // at the end of the loop cycle it is in (+ delay), as Spine does for a delay of 0.
         public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
         {
-            var e = Make(animationName, loop, delay);
+            var e = Make(animationName, loop);
             var q = Queue(trackIndex);
             TrackEntry last = q.Count > 0 ? q[q.Count - 1] : GetCurrent(trackIndex);
             if (last == null) { current[trackIndex] = e; return e; }

@@ -13,14 +13,9 @@ namespace UnityEngine.EventSystems
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
-        public GameObject pointerPress { get; set; }
     }
 
-    public struct RaycastResult
-    {
-        public GameObject gameObject;
-        public float distance;
-    }
+    public struct RaycastResult { }
 
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }

@@ -21,7 +21,7 @@ namespace UnityEngine.EventSystems
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
-            if (pressed != null) raycastResults.Add(new RaycastResult { gameObject = pressed });
+            if (pressed != null) raycastResults.Add(new RaycastResult());
         }
 
         // Stand-in extra: a tap on UI object go (down, up, click handlers, then its Button's onClick).
@@ -31,7 +31,7 @@ namespace UnityEngine.EventSystems
             pressed = go;
             try
             {
-                var data = new PointerEventData(this) { position = Input.mousePosition, pointerPress = go };
+                var data = new PointerEventData(this) { position = Input.mousePosition };
                 Send<IPointerDownHandler>(go, h => h.OnPointerDown(data));
                 Send<IPointerUpHandler>(go, h => h.OnPointerUp(data));
                 Send<IPointerClickHandler>(go, h => h.OnPointerClick(data));

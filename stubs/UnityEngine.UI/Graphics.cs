@@ -3,12 +3,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : UIBehaviour
-    {
-        [SerializeField] Color m_Color = Color.white;
-        public virtual Color color { get => m_Color; set => m_Color = value; }
-        public RectTransform rectTransform => transform as RectTransform;
-    }
+    public abstract class Graphic : UIBehaviour { }
 
     public abstract class MaskableGraphic : Graphic { }
 

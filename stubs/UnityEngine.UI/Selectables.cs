@@ -22,20 +22,13 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        [SerializeField] float m_MinValue;
         [SerializeField] float m_MaxValue = 1;
-        [SerializeField] bool m_WholeNumbers;
         [SerializeField] float m_Value;
 
-        public float minValue { get => m_MinValue; set { m_MinValue = value; m_Value = Clamp(m_Value); } }
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; m_Value = Clamp(m_Value); } }
-        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; m_Value = Clamp(m_Value); } }
         public float value { get => m_Value; set => m_Value = Clamp(value); }
 
-        float Clamp(float v)
-        {
-            if (m_WholeNumbers) v = (float)Math.Round(v);
-            return v < m_MinValue ? m_MinValue : v > m_MaxValue ? m_MaxValue : v;
-        }
+        // Between 0 (the minimum value) and maxValue.
+        float Clamp(float v) => v < 0 ? 0 : v > m_MaxValue ? m_MaxValue : v;
     }
 }

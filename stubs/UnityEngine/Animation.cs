@@ -4,23 +4,17 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Default = 0, Loop = 2, PingPong = 4, ClampForever = 8 }
 
     public class AnimationClip : Object
     {
         [SerializeField] float m_Length;
         public WrapMode wrapMode;
-        public AnimationClip() { }
         public AnimationClip(string name, float length) { this.name = name; m_Length = length; }
         public float length => m_Length;
     }
 
-    public class AnimationState
-    {
-        public string name;
-        public AnimationClip clip;
-        public float length => clip != null ? clip.length : 0f;
-    }
+    public class AnimationState { }
 
     public class Animation : Behaviour
     {
@@ -29,15 +23,11 @@ namespace UnityEngine
 
         [SerializeField] List<Entry> m_Clips = new List<Entry>();
         [SerializeField] AnimationClip m_Clip;
-        [SerializeField] bool m_PlayAutomatically = true;
-        [SerializeField] WrapMode m_WrapMode;
         [NonSerialized] Entry current;
         [NonSerialized] float startTime;
         [NonSerialized] Queue<Entry> queued = new Queue<Entry>();
 
         public AnimationClip clip { get => m_Clip; set => m_Clip = value; }
-        public bool playAutomatically { get => m_PlayAutomatically; set => m_PlayAutomatically = value; }
-        public WrapMode wrapMode { get => m_WrapMode; set => m_WrapMode = value; }
 
         public void AddClip(AnimationClip clip, string newName)
         {
@@ -45,7 +35,6 @@ namespace UnityEngine
             m_Clips.Add(new Entry { name = newName, clip = clip });
         }
         public AnimationClip GetClip(string name) => Find(name)?.clip;
-        public int GetClipCount() => m_Clips.Count;
         Entry Find(string name) => m_Clips.Find(e => e.name == name);
 
         public bool Play() => m_Clip != null && Play(Find(m_Clip.name) ?? new Entry { name = m_Clip.name, clip = m_Clip });
@@ -65,13 +54,13 @@ namespace UnityEngine
             var e = Find(name);
             if (e == null) return null;
             if (isPlaying) queued.Enqueue(e); else Play(e);
-            return new AnimationState { name = e.name, clip = e.clip };
+            return new AnimationState();
         }
         public void Stop() { current = null; queued.Clear(); }
 
         bool Loops(Entry e)
         {
-            var w = e.clip != null && e.clip.wrapMode != WrapMode.Default ? e.clip.wrapMode : m_WrapMode;
+            var w = e.clip != null ? e.clip.wrapMode : WrapMode.Default;
             return w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever;
         }
         float Length(Entry e) => e.clip != null ? e.clip.length : 0f;
@@ -93,9 +82,8 @@ namespace UnityEngine
                 return current != null && (Loops(current) || Time.time < startTime + Length(current));
             }
         }
-        public bool IsPlaying(string name) => isPlaying && current.name == name;
 
-        void OnEnable() { if (m_PlayAutomatically) Play(); }
+        void OnEnable() => Play();
         void OnDisable() => Stop();
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         internal string name;
         public float length { get; internal set; }
-        public float normalizedTime { get; internal set; }
         public bool IsName(string name) => this.name != null && this.name == name;
     }
 
@@ -19,7 +18,6 @@ namespace UnityEngine
 
         [SerializeField] List<State> m_States = new List<State>();
         [NonSerialized] State current;
-        [NonSerialized] float startTime;
 
         // Stand-in extra: declares a state; the first one added is the default state.
         public void AddState(string name, float length)
@@ -34,15 +32,13 @@ namespace UnityEngine
             var s = m_States.Find(x => x.name == stateName);
             if (s == null) { Debug.LogWarning($"Animator.Play: state '{stateName}' not found on {name}"); return; }
             current = s;
-            startTime = Time.time;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             var s = current ?? (m_States.Count > 0 ? m_States[0] : null);
             if (s == null) return default;
-            float t = Time.time - startTime;
-            return new AnimatorStateInfo { name = s.name, length = s.length, normalizedTime = s.length > 0 ? t / s.length : 1f };
+            return new AnimatorStateInfo { name = s.name, length = s.length };
         }
     }
 }

@@ -1,10 +1,9 @@
 // Stand-in for UnityEngine's Application and LogType (Unity engine, not available here): frame rate setting, URL opening, log event.
 using System;
-using System.IO;
 
 namespace UnityEngine
 {
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
     public static class Application
     {
@@ -16,8 +15,6 @@ namespace UnityEngine
 
         // -1 means unset (60 frames per second).
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying => true;
-        public static string persistentDataPath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "WitchBubbleShooter");
 
         public static void OpenURL(string url) => Console.WriteLine("Application.OpenURL: " + url);
     }

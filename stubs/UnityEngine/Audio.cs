@@ -5,27 +5,23 @@ namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        [SerializeField] int m_Samples, m_Channels = 1, m_Frequency = 44100;
-        public int samples => m_Samples;
-        public int channels => m_Channels;
-        public int frequency => m_Frequency;
+        [SerializeField] int m_Samples, m_Frequency = 44100;
         public float length => m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, m_Samples = lengthSamples, m_Channels = channels, m_Frequency = frequency };
+            new AudioClip { name = name, m_Samples = lengthSamples, m_Frequency = frequency };
     }
 
     public class AudioSource : Behaviour
     {
         [SerializeField] AudioClip m_Clip;
-        [SerializeField] float m_Volume = 1f, m_Pitch = 1f;
+        [SerializeField] float m_Volume = 1f;
         [SerializeField] bool m_Loop, m_Mute, m_PlayOnAwake = true;
         [NonSerialized] bool playing;
         [NonSerialized] float startTime;
 
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
-        public float pitch { get => m_Pitch; set => m_Pitch = value; }
         public bool loop { get => m_Loop; set => m_Loop = value; }
         public bool mute { get => m_Mute; set => m_Mute = value; }
         public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
@@ -34,17 +30,6 @@ namespace UnityEngine
         public void Stop() => playing = false;
 
         public bool isPlaying => playing && m_Clip != null && (m_Loop || Time.time < startTime + m_Clip.length);
-        // Playback position in seconds (0 when stopped).
-        public float time
-        {
-            get
-            {
-                if (!isPlaying) return 0f;
-                float t = Time.time - startTime, len = m_Clip.length;
-                return m_Loop && len > 0 ? t % len : t;
-            }
-            set => startTime = Time.time - value;
-        }
 
         void OnEnable() { if (m_PlayOnAwake && m_Clip != null) Play(); }
         void OnDisable() => Stop();

@@ -3,15 +3,11 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        [SerializeField] bool m_Orthographic = true;
         [SerializeField] float m_OrthographicSize = 5f;
 
-        public bool orthographic { get => m_Orthographic; set => m_Orthographic = value; }
         // Half the view height in world units.
         public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
         public float aspect => (float)Screen.width / Screen.height;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
 
         // First live, active and enabled scene camera tagged "MainCamera", or null.
         public static Camera main

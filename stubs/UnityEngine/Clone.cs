@@ -12,7 +12,7 @@ namespace UnityEngine
         static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
         static readonly MethodInfo s_MemberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
-        internal static Object Instantiate(Object original, Transform parent)
+        internal static Object Instantiate(Object original)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.m_Go;
@@ -30,7 +30,6 @@ namespace UnityEngine
                 root.name = src.name + "(Clone)";
                 foreach (var kv in map)
                     if (kv.Key is Component sc) CopyFields(sc, kv.Value, map);
-                if (parent != null) root.m_Transform.SetParent(parent, false);
             }
             finally { EngineLoop.Resume(); }   // Awake/OnEnable for what is active, unless inside a scene build
             return map[original];

@@ -17,12 +17,9 @@ namespace UnityEngine
         public GameObject gameObject => m_Go;
         public Transform transform => m_Go?.m_Transform;
         public override string name { get => m_Go?.name; set => m_Go.name = value; }
-        public string tag { get => m_Go.tag; set => m_Go.tag = value; }
 
         public T GetComponent<T>() => m_Go.GetComponent<T>();
-        public Component GetComponent(Type type) => m_Go.GetComponent(type);
         public T[] GetComponents<T>() => m_Go.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => m_Go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_Go.GetComponentsInChildren<T>(includeInactive);
     }
 
@@ -67,12 +64,6 @@ namespace UnityEngine
         {
             if (routine != null && routine.m_Owner == this) Scheduler.Stop(routine);
         }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            if (m_Routines == null || routine == null) return;
-            foreach (var c in m_Routines.ToArray()) if (c.m_Root == routine) Scheduler.Stop(c);
-        }
-        public void StopAllCoroutines() => Scheduler.StopAll(this);
         public static void print(object message) => Debug.Log(message);
     }
 }

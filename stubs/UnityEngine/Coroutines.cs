@@ -10,7 +10,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Root;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done, m_EndOfFrame;
         internal object m_Wait;        // what the coroutine waits for (null: next frame)
@@ -44,7 +43,7 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator e)
         {
-            var c = new Coroutine { m_Owner = owner, m_Root = e };
+            var c = new Coroutine { m_Owner = owner };
             c.m_Stack.Push(e);
             (owner.m_Routines ??= new List<Coroutine>()).Add(c);
             s_All.Add(c);

@@ -20,8 +20,6 @@ namespace UnityEngine
         static int s_Suspend, s_AssetDepth, s_PendingScene = -1;
         static bool s_InFrame, s_Loading;
 
-        public static int frameCount => Time.frameCount;
-
         static Msgs Get(Type type)
         {
             if (s_Msgs.TryGetValue(type, out var m)) return m;

@@ -12,7 +12,6 @@ namespace UnityEngine
         [NonSerialized] string m_Tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, Type.EmptyTypes) { }
         public GameObject(string name, params Type[] components)
         {
@@ -30,7 +29,6 @@ namespace UnityEngine
         }
 
         public Transform transform => m_Transform;
-        public GameObject gameObject => this;
         public string tag { get => m_Tag; set => m_Tag = value ?? "Untagged"; }
         public bool activeSelf => m_Active;
         public bool activeInHierarchy
@@ -71,8 +69,7 @@ namespace UnityEngine
                 return m_Transform;
             }
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                if (r.m_Type0 != null && GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             EngineLoop.Suspend();
             try { Attach(c); }
@@ -93,12 +90,6 @@ namespace UnityEngine
             Collect(this, l, false, true);
             return l.ToArray();
         }
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            var l = new List<T>();
-            Collect(this, l, includeInactive, false, true);
-            return l.Count > 0 ? l[0] : default;
-        }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var l = new List<T>();
@@ -106,15 +97,13 @@ namespace UnityEngine
             return l.ToArray();
         }
 
-        static bool Collect<T>(GameObject g, List<T> l, bool inactive, bool self, bool first = false)
+        static void Collect<T>(GameObject g, List<T> l, bool inactive, bool self)
         {
-            if (!self && !inactive && !g.activeInHierarchy) return false;
+            if (!self && !inactive && !g.activeInHierarchy) return;
             foreach (var c in g.m_Comps)
-                if (!c.m_Dead && c is T t) { l.Add(t); if (first) return true; }
+                if (!c.m_Dead && c is T t) l.Add(t);
             if (!self)
-                foreach (var k in g.m_Transform.m_Kids)
-                    if (Collect(k.m_Go, l, inactive, false, first) && first) return true;
-            return false;
+                foreach (var k in g.m_Transform.m_Kids) Collect(k.m_Go, l, inactive, false);
         }
 
         // Active scene objects only; "A/B" matches B whose parent is A.

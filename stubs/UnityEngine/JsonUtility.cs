@@ -74,10 +74,5 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(json)) return type.IsValueType ? Activator.CreateInstance(type) : null;
             return JsonConvert.DeserializeObject(json, type, settings);
         }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (!string.IsNullOrEmpty(json)) JsonConvert.PopulateObject(json, objectToOverwrite, settings);
-        }
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         [SerializeField] int m_Mask;
-        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask m) => m.m_Mask;
         public static implicit operator LayerMask(int i) => new LayerMask { m_Mask = i };
     }

@@ -14,7 +14,6 @@ namespace UnityEngine
         public Object() { }
 
         public virtual string name { get => m_Name; set => m_Name = value; }
-        public override string ToString() => m_Dead ? "null" : $"{name} ({GetType().FullName})";
         public override int GetHashCode() => m_Id;
         public override bool Equals(object other) => (other == null || other is Object) && this == (Object)other;
 
@@ -26,11 +25,7 @@ namespace UnityEngine
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        // With a parent the clone keeps its local position, rotation and scale under it.
-        public static Object Instantiate(Object original) => Clone.Instantiate(original, null);
-        public static Object Instantiate(Object original, Transform parent) => Clone.Instantiate(original, parent);
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone.Instantiate(original, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone.Instantiate(original, parent);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone.Instantiate(original);
 
         // Destroyed at the end of the current (or next) frame.
         public static void Destroy(Object obj) => EngineLoop.QueueDestroy(obj);
@@ -48,6 +43,5 @@ namespace UnityEngine
             var l = EngineLoop.Find(type, true);
             return l.Count > 0 ? l[0] : null;
         }
-        public static Object[] FindObjectsOfType(Type type) => EngineLoop.Find(type, false).ToArray();
     }
 }

@@ -7,9 +7,7 @@ namespace UnityEngine
     {
         [NonSerialized] bool playing;
 
-        public bool isPlaying => playing;
         public void Play(bool withChildren = true) => Set(true, withChildren);
-        public void Stop(bool withChildren = true) => Set(false, withChildren);
 
         void Set(bool on, bool withChildren)
         {

@@ -18,17 +18,12 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public const int AllLayers = -1;
-
         // Nearest (by centre) active, enabled circle collider on a masked layer whose world circle overlaps the given circle.
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = AllLayers)
+        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask)
         {
             var all = Overlaps(point, radius, layerMask);
             return all.Count > 0 ? all[0] : null;
         }
-
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = AllLayers) =>
-            Overlaps(point, radius, layerMask).ToArray();
 
         // Sorted nearest first (ties keep creation order).
         static List<Collider2D> Overlaps(Vector2 point, float radius, int layerMask)

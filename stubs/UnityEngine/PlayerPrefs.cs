@@ -50,14 +50,9 @@ namespace UnityEngine
         static void Set(string key, object value) { lock (gate) values[key] = value; }
 
         public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-        public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value ?? "");
-        public static bool HasKey(string key) { lock (gate) return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { lock (gate) values.Remove(key); }
-        public static void DeleteAll() { lock (gate) values.Clear(); }
 
         // Writes every value to FilePath, creating its folder.
         public static void Save()

@@ -8,8 +8,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone => true;
-        public float progress => 1;
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public static class Resources
@@ -32,7 +30,6 @@ namespace UnityEngine
             t.IsInstanceOfType(o) ? o : o is GameObject g && typeof(Component).IsAssignableFrom(t) ? g.GetComponent(t) : null;
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type type)
         {
             path = path.Trim('/');

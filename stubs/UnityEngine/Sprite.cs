@@ -26,7 +26,6 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         // In pixels from the rect's bottom-left corner, as Unity reports it.
         public Vector2 pivot { get; private set; }
@@ -34,7 +33,7 @@ namespace UnityEngine
 
         // pivot is normalised (0..1) over the rect.
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-            new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
+            new Sprite { rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
 
         // Local bounds in world units, relative to the pivot.
         public Bounds bounds

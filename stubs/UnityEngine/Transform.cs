@@ -32,7 +32,6 @@ namespace UnityEngine
         }
         public Vector3 lossyScale => m_Parent == null ? m_LocalScale : Mul(m_Parent.lossyScale, m_LocalScale);
         public Vector3 up => rotation * new Vector3(0, 1, 0);
-        public Vector3 right => rotation * new Vector3(1, 0, 0);
 
         static Vector3 Mul(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         static float D(float a, float b) => b == 0 ? 0 : a / b;
@@ -65,26 +64,12 @@ namespace UnityEngine
         }
         List<Transform> Siblings() => m_Parent?.m_Kids;
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public int GetSiblingIndex() => Siblings()?.IndexOf(this) ?? 0;
         public void SetSiblingIndex(int index)
         {
             var s = Siblings();
             if (s == null) return;
             s.Remove(this);
             s.Insert(Math.Clamp(index, 0, s.Count), this);
-        }
-
-        // Path of child names below this transform, e.g. "A/B".
-        public Transform Find(string n)
-        {
-            var t = this;
-            foreach (var part in n.Split('/'))
-            {
-                Transform hit = null;
-                foreach (var k in t.m_Kids) if (k.name == part) { hit = k; break; }
-                if ((t = hit) == null) return null;
-            }
-            return t;
         }
 
         // Replaces this Transform by a RectTransform in place (AddComponent<RectTransform>).

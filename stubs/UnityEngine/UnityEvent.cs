@@ -22,8 +22,6 @@ namespace UnityEngine.Events
         [NonSerialized] List<UnityAction> m_Calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { if (call != null) m_Calls.Add(call); }
-        public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
-        public void RemoveAllListeners() => m_Calls.Clear();
 
         // Stand-in extra: a call wired as in a scene (copied and remapped by Instantiate).
         public void AddPersistentListener(Object target, string method, object argument = null) =>

@@ -17,13 +17,10 @@ namespace UnityEngine
         readonly ManualResetEventSlim finished = new ManualResetEventSlim();
         Texture2D tex;
 
-        public string url { get; }
-        public bool isDone => done;
         // null on success; the exception message, or "<code> <reason>" for an HTTP error status.
         public string error { get; private set; }
         public byte[] bytes { get; private set; } = new byte[0];
         public string text { get; private set; } = "";
-        public int bytesDownloaded => bytes.Length;
         public override bool keepWaiting => !done;
 
         // A Texture2D sized from the PNG header of the response (8x8 when it is not a PNG).
@@ -38,11 +35,9 @@ namespace UnityEngine
         }
 
         public WWW(string url) : this(url, (byte[])null) { }
-        public WWW(string url, WWWForm form) : this(url, form.data) { }
         // With postData: POST as application/x-www-form-urlencoded; otherwise GET.
         public WWW(string url, byte[] postData)
         {
-            this.url = url;
             var token = cancel.Token;
             Task.Run(async () =>
             {
@@ -76,7 +71,6 @@ namespace UnityEngine
 
         public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
         public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        public Dictionary<string, string> headers => new Dictionary<string, string> { ["Content-Type"] = "application/x-www-form-urlencoded" };
 
         // URL-encoded "a=1&b=2".
         public byte[] data
