@@ -10,7 +10,6 @@ using UnityEngine.UI;
 public class Commands
 {
     readonly TextWriter output;
-    Vector3 pointer;
 
     public Commands(TextWriter output)
     {
@@ -78,8 +77,7 @@ public class Commands
 
     void Pointer(float x, float y, bool held)
     {
-        pointer = new Vector3(x, y, 0);
-        Input.SetMouse(pointer, held);
+        Input.SetMouse(new Vector3(x, y, 0), held);
         EngineLoop.Frame();
     }
 
