@@ -44,6 +44,8 @@ public class PanelMain : sDefaultPanel
 		// on Camera.main or the call throws.
 		Camera.main.GetComponent<CameraBehaviourManager> ().SwitchBehaviour<HomeCameraBehaviour> ();
 		mainObj.SetActive (true);
+		UISoundInfo.Set (!SoundSystem.soundEffects.isMute);
+		UIMusicInfo.Set (!SoundSystem.soundBGs.isMute);
 
 		// Cross-promotion is shown on the home screen and hidden again by PanelWorld.Open.
 		SUGame.Get<SUCrossPromotion> ().ShowOnUI (true);

@@ -35,8 +35,8 @@ public class PopupPause : sPopup
 
 
 		Close ();
-		// The prestart popup reloads the level it stored last, and the map opens beneath it.
-		UISystem.ShowPopup<PopupPrestart> ().ReloadLevel ();
+		// The prestart popup offers the level being played, and the map opens beneath it.
+		UISystem.ShowPopup<PopupPrestart> ().LoadInfoLevel (GameSystem.Gameplay.gameSession.Level);
 		UISystem.OpenPanel<PanelWorld> ();
 	}
 

@@ -341,7 +341,7 @@ public class ShootContainer : MonoBehaviour
                             myBubble.Sweep();
                             gameObject.SetActive(false);
                             enabled = false;
-                            mover.UpdatePosition(false);//Update immediately
+                            manager.UpdatePosition();//Update immediately
                             return true;
                         }
 

@@ -105,6 +105,7 @@ public class WorldManager : MonoBehaviour
         if (GameSystem.Gameplay.gameSession.Level >= GameSystem.MAX_LEVEL - 1)
         {
             UISystem.ShowPopup<PopupPrestart>().LoadInfoLevel(GameSystem.Gameplay.gameSession.Level);
+            isBirdMoving = false;
         }
         else
         {

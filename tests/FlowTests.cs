@@ -122,6 +122,10 @@ public class FlowTests
         g.Do("click WinNext", "wait 3");
         Assert.StartsWith("panel WorldPanel", g.Show());
         Assert.Equal("Level 6", g.Text("PrestartLevel"));
+        // The map still takes taps: the bird moves to the tapped level.
+        g.Do("click ReturnWorld", "wait 1");
+        g.TapLevel(1);
+        Assert.Equal(GameSystem.WorldManager.GetLevelPosition(0), GameObject.Find("Bird").transform.position);
         // Replay (the same win again on a new start): level 6 from its beginning.
         using var again = g.Restart();
         Play(again);
@@ -159,7 +163,11 @@ public class FlowTests
     [Fact]
     public void Job19_PauseStopsTimeThenResumeReplayOrMap()
     {
-        using var g = new PlayedGame();
+        using var g = new PlayedGame(SavedProfile(3));
+        // Level 1's prestart seen on the map first; Play from home then starts level 3.
+        g.Do("click World", "wait 1");
+        g.TapLevel(1);
+        g.Do("click ReturnWorld", "wait 1", "key Escape", "wait 1");
         Play(g);
         Vector3 s = PlayedGame.Screen(new Vector3(0, 3, 0));
         g.Do($"down {s.x:0} {s.y:0}", $"up {s.x:0} {s.y:0}", "click Pause");
@@ -171,10 +179,10 @@ public class FlowTests
         g.Do("click PauseResume", "wait 0.1");
         Assert.False(g.Shows("PausePopup"));
         Assert.NotEqual(flying, Flying());
-        // Replay: the map with level 1's prestart over it, time running again.
+        // Replay: the map with the played level's prestart over it, time running again.
         g.Do("wait 2", "click Pause", "click PauseReplay", "wait 1");
         Assert.StartsWith("panel WorldPanel\npopup PrestartPopup\n", g.Show());
-        Assert.Equal(("Level 1", 1f), (g.Text("PrestartLevel"), Time.timeScale));
+        Assert.Equal(("Level 3", 1f), (g.Text("PrestartLevel"), Time.timeScale));
         // Map: the map alone.
         g.Do("click StartGame", "wait 2", "click TutorialClose", "wait 1", "click Pause", "click PauseMap", "wait 1");
         string map = g.Show();

@@ -87,6 +87,10 @@ public class HomeAndMapTests
         show = h.Show();
         Assert.Contains("PauseSound: sound_on", show);
         Assert.Contains("sound bg_game (looping)\n", show);
+        h.Do("click PauseMap", "wait 1", "key Escape", "wait 1");
+        show = h.Show();
+        Assert.Contains("button Canvas/HomePanel/Sound: sound_on", show);
+        Assert.Contains("button Canvas/HomePanel/Music: music_on", show);
 
         using var k = h.Restart();
         show = k.Show();

@@ -359,6 +359,12 @@ public class PlayTests
         Assert.Equal(before.Keys, Occupied());
         Assert.Equal("19", g.Text("Shots"));
         Assert.Equal(before.Count, UnityEngine.Object.FindObjectsOfType<Bubble>().Length);
+        // The last shot, bounced off the right wall onto the vent, is swept as well and ends the level.
+        for (int i = 0; i < 18; i++)
+            GameSystem.Gameplay.gameSession.ReduceShot();
+        g.ShootAt(new Vector3(Grid.WallBoundary.boundaryRight, M.GetBubblePosition(49).y, 0));
+        Assert.Equal(before.Keys, Occupied());
+        Assert.True(g.Shows("LosePopup"));
     }
 
     [Fact]
