@@ -395,6 +395,10 @@ public static class GameScenes
     static T Popup<T>(Transform popups, string name, Action<Transform, Func<T>> children) where T : sPopup
     {
         GameObject go = Obj(name, popups, 0, 0, true);
+        // A modal popup's full-screen background takes every press, so nothing beneath it reacts.
+        RectTransform background = (RectTransform)Img("Background", go.transform, null).transform;
+        background.anchorMin = Vector2.zero;
+        background.anchorMax = Vector2.one;
         T popup = null;
         children?.Invoke(go.transform, () => popup);
         popup = go.AddComponent<T>();

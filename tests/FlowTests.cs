@@ -179,8 +179,11 @@ public class FlowTests
         g.Do("click PauseResume", "wait 0.1");
         Assert.False(g.Shows("PausePopup"));
         Assert.NotEqual(flying, Flying());
+        // A press and release under the pause popup fires nothing.
+        g.Do("wait 2", "click Pause", $"down {s.x:0} {s.y:0}", $"up {s.x:0} {s.y:0}", "click PauseResume", "wait 2");
+        Assert.Equal("19", g.Text("Shots"));
         // Replay: the map with the played level's prestart over it, time running again.
-        g.Do("wait 2", "click Pause", "click PauseReplay", "wait 1");
+        g.Do("click Pause", "click PauseReplay", "wait 1");
         Assert.StartsWith("panel WorldPanel\npopup PrestartPopup\n", g.Show());
         Assert.Equal(("Level 3", 1f), (g.Text("PrestartLevel"), Time.timeScale));
         // Map: the map alone.

@@ -163,6 +163,9 @@ public class HomeAndMapTests
         Assert.Contains("popup PrestartPopup", show);
         Assert.Contains("PrestartLevel: Level 1", show);
         Assert.Equal(At(show, "Point1" + Regex.Escape(Icon)), At(show, "World/Bird: bird"));
+        // The popup's background takes a tap on another open level.
+        g.TapLevel(2);
+        Assert.Equal("Level 1", g.Text("PrestartLevel"));
     }
 
     [Fact]

@@ -1,4 +1,6 @@
 // Stand-in for UnityEngine.EventSystems.EventSystem (Unity UI, not available here): the current event system and UI taps.
+// It lays out no UI: the pointer is over UI during a tap (Click) or while an active, enabled raycast-target graphic is
+// stretched over the whole screen, as a popup's background is; other graphics take no press (they are pressed with Click).
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
@@ -15,13 +17,21 @@ namespace UnityEngine.EventSystems
         protected virtual void OnEnable() { current = this; }
         protected virtual void OnDisable() { if (ReferenceEquals(current, this)) current = null; }
 
-        public bool IsPointerOverGameObject() => pressed != null;
-        public bool IsPointerOverGameObject(int pointerId) => pressed != null;
+        public bool IsPointerOverGameObject() => pressed != null || ScreenCovered();
+        public bool IsPointerOverGameObject(int pointerId) => IsPointerOverGameObject();
 
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
-            if (pressed != null) raycastResults.Add(new RaycastResult());
+            if (IsPointerOverGameObject()) raycastResults.Add(new RaycastResult());
+        }
+
+        static bool ScreenCovered()
+        {
+            foreach (Graphic g in FindObjectsOfType<Graphic>())
+                if (g.isActiveAndEnabled && g.raycastTarget && g.transform is RectTransform r && r.anchorMin.Equals(Vector2.zero) && r.anchorMax.Equals(Vector2.one))
+                    return true;
+            return false;
         }
 
         // Stand-in extra: a tap on UI object go (down, up, click handlers, then its Button's onClick).

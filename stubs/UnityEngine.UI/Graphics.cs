@@ -3,7 +3,11 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : UIBehaviour { }
+    public abstract class Graphic : UIBehaviour
+    {
+        [SerializeField] bool m_RaycastTarget = true;
+        public bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
+    }
 
     public abstract class MaskableGraphic : Graphic { }
 

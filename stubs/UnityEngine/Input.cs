@@ -23,8 +23,9 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => button == 0 && s_Held;
         public static bool GetMouseButtonDown(int button) => button == 0 && s_Down;
         public static bool GetMouseButtonUp(int button) => button == 0 && s_Up;
-        public static int touchCount => 0;
-        public static Touch[] touches => new Touch[0];
+        // The pointer is the player's finger: one touch while it is held and in the frame it is released.
+        public static int touchCount => s_Held || s_Up ? 1 : 0;
+        public static Touch[] touches => touchCount == 1 ? new[] { new Touch { position = s_Pos } } : new Touch[0];
         public static bool GetKeyDown(KeyCode key) => s_Keys.Contains(key);
 
         // Stand-in extra: pointer position (screen pixels, origin bottom-left) and button 0 state for the next frames.
