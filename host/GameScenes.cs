@@ -307,7 +307,6 @@ public static class GameScenes
         Btn("Ads", h, () => UISystem.ShowPopup<PopupAds>());
         Btn("GameResult", h, () => UISystem.ShowPopup<PopupGameResult>());
         Btn("TapToSkip", h, () => UISystem.ShowPopup<PopupTapToSkip>());
-        Btn("LoginFacebook", h, () => UISystem.ShowPopup<PopupLoginFacebook>());
         GameObject iapBanner = Img("IAPBanner", h, "iap_banner").gameObject;
         Transform cross = Obj("CrossPromo", h, 0, -500, true).transform;
         GameObject loading = Img("CrossLoading", cross, "loading").gameObject;

@@ -77,7 +77,7 @@ public class PanelMain : sDefaultPanel
 
 	public void ButtonConnectFacebook ()
 	{
-		
+		UISystem.ShowPopup<PopupLoginFacebook> ();
 	}
 
 	public void ButtonCoins ()

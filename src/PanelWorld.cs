@@ -74,7 +74,7 @@ public class PanelWorld : sPanel
 
 	public void ButtonInviteFriends ()
 	{
-		
+		Facebook.Account.InviteFriends ();
 	}
 
 	public void MoveBirdToNextPosition ()

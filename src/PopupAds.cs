@@ -24,15 +24,17 @@ public class PopupAds : sPopup
 
 	public void ShowUnityAds ()
 	{
+		VideoAds.UnityAds.ShowVideo ();
 	}
 
 	public void ShowVungleAds ()
 	{
+		VideoAds.Vungle.ShowVideo ();
 	}
 
 	public void ShowAdColonyAds ()
 	{
-
+		VideoAds.AdColony.ShowVideo ();
 	}
 
 	public override void Show ()

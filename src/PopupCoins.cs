@@ -38,7 +38,7 @@ public class PopupCoins : sPopup
 	protected override void Start ()
 	{
 		base.Start ();
-
+		Facebook.Account.OnLoginCompleted += PopupCoins_OnLoginCompleted;
 	}
 
 	public override void Show ()
@@ -141,7 +141,7 @@ public class PopupCoins : sPopup
 
 	public void ButtonLoginFB ()
 	{
-		
+		Facebook.Account.Login ();
 	}
 
 	void PopupCoins_OnLoginCompleted ()

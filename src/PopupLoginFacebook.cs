@@ -2,6 +2,13 @@ using UnityEngine;
 
 public class PopupLoginFacebook : sPopup
 {
+	protected override void Start ()
+	{
+		base.Start ();
+		Facebook.Account.OnLoginCompleted += facebook_OnLoginCompleted;
+		Facebook.Account.OnLoginFailed += facebook_OnLoginFailed;
+	}
+
 	public override void Show ()
 	{
 		base.Show ();
@@ -17,7 +24,7 @@ public class PopupLoginFacebook : sPopup
 	public void Login ()
 	{
 		Close ();
-		
+		Facebook.Account.Login ();
 	}
 
 	void facebook_OnLoginFailed ()

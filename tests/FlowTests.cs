@@ -400,6 +400,37 @@ public class FlowTests
         Assert.Null(Log());
     }
 
+    [Fact]
+    public void Job29_FacebookSignInHidesTheFreeCoinsRowForGoodAndShowsSuccessOrFail()
+    {
+        var g = new PlayedGame();
+        g.Do("click FreeCoins", "wait 1", "click LoginFB");
+        Assert.Contains("Facebook: Login: completed\n", g.Printed());
+        Assert.Null(GameObject.Find("LoginFB"));
+        using var again = g.Restart();
+        again.Do("click FreeCoins", "wait 1");
+        Assert.Null(GameObject.Find("LoginFB"));
+        again.Do("click FreeCoinsClose", "wait 1", "click Facebook", "click FacebookLogin", "wait 1");
+        Assert.True(again.Shows("LoginSuccessPopup"));
+        again.Do("click LoginSuccessClose", "wait 1");
+        Facebook.Account.SetLoginFailsForTests(true);
+        again.Do("click Facebook", "click FacebookLogin", "wait 1");
+        Facebook.Account.SetLoginFailsForTests(false);
+        Assert.Contains("Facebook: Login: failed\n", again.Printed());
+        Assert.True(again.Shows("LoginFailPopup"));
+        Assert.False(again.Shows("LoginSuccessPopup"));
+    }
+
+    [Fact]
+    public void Job30_InviteAndTheThreeVideoButtonsCallTheirServices()
+    {
+        using var g = new PlayedGame();
+        g.Do("click World", "wait 1", "click InviteFriends", "key Escape", "wait 1");
+        g.Do("click Ads", "wait 1", "click AdsVungle", "click AdsAdColony", "click AdsUnity");
+        string printed = g.Printed();
+        Assert.All(new[] { "Facebook: InviteFriends", "Vungle: ShowVideo", "AdColony: ShowVideo", "UnityAds: ShowVideo" }, l => Assert.Contains(l + "\n", printed));
+    }
+
     // ------------------------------------------------------------------ rules
 
     [Fact]

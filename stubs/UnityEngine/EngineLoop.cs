@@ -322,6 +322,7 @@ namespace UnityEngine
             Scheduler.Clear();
             Resources.Clear();
             Input.Reset();
+            Facebook.Account.Reset();
             Time.Reset();
             Application.targetFrameRate = -1;
             Application.ClearLogHandlers();
