@@ -394,14 +394,19 @@ public static class GameScenes
     static T Popup<T>(Transform popups, string name, Action<Transform, Func<T>> children) where T : sPopup
     {
         GameObject go = Obj(name, popups, 0, 0, true);
-        // A modal popup's full-screen background takes every press, so nothing beneath it reacts.
-        RectTransform background = (RectTransform)Img("Background", go.transform, null).transform;
-        background.anchorMin = Vector2.zero;
-        background.anchorMax = Vector2.one;
+        Background(go.transform);
         T popup = null;
         children?.Invoke(go.transform, () => popup);
         popup = go.AddComponent<T>();
         return popup;
+    }
+
+    // A modal panel's full-screen background takes every press, so nothing beneath it reacts.
+    static void Background(Transform panel)
+    {
+        RectTransform background = (RectTransform)Img("Background", panel, null).transform;
+        background.anchorMin = Vector2.zero;
+        background.anchorMax = Vector2.one;
     }
 
     static void Animated(sAnimatePopup popup)
@@ -626,6 +631,7 @@ public static class GameScenes
 
         // The panel of products, opened by the more-games button or by itself for a returning player.
         GameObject adObj = Obj("CrossPromoPanel", canvas, 0, 0, true);
+        Background(adObj.transform);
         CrossPromotionItem Item(string name)
         {
             Image image = Img(name, adObj.transform, null);

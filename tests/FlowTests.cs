@@ -210,7 +210,7 @@ public class FlowTests
         Assert.DoesNotContain("Ads: interstitial Show", printed);
         // Rated is kept: on the next start level 3 won again goes straight to the win popup, with an ad.
         using var again = g.Restart();
-        again.Do("click World", "wait 1");
+        again.Do("click CrossClose", "click World", "wait 1");
         again.TapLevel(3);
         again.Do("click StartGame", "wait 2");
         again.Printed();
@@ -359,6 +359,13 @@ public class FlowTests
         Assert.Null(GameObject.Find("CrossPromoPanel"));
         again.Do("click MoreGames");
         Assert.NotNull(GameObject.Find("CrossPromoPanel"));
+        // The shown panel takes a press on the map beneath it.
+        again.Do("click World", "wait 1");
+        again.TapLevel(1);
+        Assert.Null(GameObject.Find("PrestartPopup"));
+        again.Do("click CrossClose");
+        again.TapLevel(1);
+        Assert.NotNull(GameObject.Find("PrestartPopup"));
     }
 
     [Fact]
@@ -375,7 +382,7 @@ public class FlowTests
         Assert.Contains("button Canvas/HomePanel/Sound: sound_off", home);
         Assert.Contains("button Canvas/HomePanel/Music: music_off", home);
         Assert.Contains("sound bg_home (looping) (muted)", home);
-        again.Do("click World", "wait 1");
+        again.Do("click CrossClose", "click World", "wait 1");
         string map = again.Show();
         Assert.Equal("35", again.Text("WorldCoins"));
         Assert.Contains("Point1/LevelInstance(Clone)/Stars: star_3", map);

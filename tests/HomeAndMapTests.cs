@@ -22,7 +22,9 @@ public class HomeAndMapTests
             profile.UnlockNextLevel(i);
         }
         profile.SaveProfile();
-        return g.Restart();
+        PlayedGame again = g.Restart();
+        again.Do("click CrossClose"); // a returning player's cross-promotion panel
+        return again;
     }
 
     // Screen position "X Y" of the sprite line matching pattern (a regex on the line after "sprite ").
