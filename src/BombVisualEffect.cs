@@ -18,8 +18,8 @@ public class BombVisualEffect : VisualEffect
     private IEnumerator Effect()
     {
         anim.Play(animKey);
-        // The length is read straight after Play, so the wait uses whatever state the animator
-        // reports as current on that frame.
+        // Waits one frame so the state info describes the played state.
+        yield return Utils.Yielder.waitForEndOfFrame;
         yield return Utils.Yielder.GetTimeYielder(anim.GetCurrentAnimatorStateInfo(0).length);
         gameObject.SetActive(false);
     }

@@ -24,7 +24,7 @@ public class BouncyButtonAnimator : MonoBehaviour
 			currentInterval += Time.deltaTime;
 			if(currentInterval > spawnInterval)
 			{
-				animator.Play(idle);
+				animator.Play(idle, 0, 0f);
 				currentInterval = 0;
 			}
 		}

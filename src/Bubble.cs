@@ -356,6 +356,10 @@ public class Bubble : MonoBehaviour
 	public void SetTargetWithCoroutine (Vector3 targetPosition)
 	{
 		this.targetPosition = targetPosition;
+		if (anim != null)
+		{
+			StopCoroutine (anim);
+		}
 		anim = StartCoroutine (Retargeting ());
 	}
 

@@ -163,7 +163,7 @@ public class BubbleGridExecutor {
         GameSystem.Gameplay.gameSession.UpdateScore(count);
         UISystem.GetPanel<PanelGameplay>().UpdateScore();
 
-        yield return Utils.Constant.ANIM_TIME_BUBBLE_EXPLOSION_EFFECT;
+        yield return Utils.Yielder.GetTimeYielder(Utils.Constant.ANIM_TIME_BUBBLE_EXPLOSION_EFFECT);
 
         this.IsDisplayEffect = false;
         this.mover.UpdatePosition(false);

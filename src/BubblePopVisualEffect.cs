@@ -18,8 +18,8 @@ public class BubblePopVisualEffect : VisualEffect
     private IEnumerator Effect()
     {
         anim.Play(animKey);
-        // Read straight after Play, so the wait length is whatever state the animator reports as
-        // current then.
+        // Waits one frame so the state info describes the played state.
+        yield return Utils.Yielder.waitForEndOfFrame;
         yield return Utils.Yielder.GetTimeYielder(anim.GetCurrentAnimatorStateInfo(0).length);
         gameObject.SetActive(false);
     }

@@ -10,12 +10,11 @@ public class GameInventory
 	public int coins
 	{
 		get { return ProfileSystem.localProfile.coins; }
-		// Each assignment raises the event and saves the profile; the event throws if nothing is
-		// subscribed.
+		// Each assignment raises the event, if anything is subscribed, and saves the profile.
 		set
 		{
 			ProfileSystem.localProfile.coins = value;
-			OnCoinChanged (value);
+			OnCoinChanged?.Invoke (value);
 			ProfileSystem.localProfile.SaveProfile ();
 		}
 	}
@@ -26,7 +25,7 @@ public class GameInventory
 		set
 		{
 			ProfileSystem.localProfile.bombCount = value;
-			OnBombChanged (value);
+			OnBombChanged?.Invoke (value);
 			ProfileSystem.localProfile.SaveProfile ();
 		}
 	}

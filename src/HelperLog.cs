@@ -72,7 +72,8 @@ public class HelperLog : MonoBehaviour {
         if (!activeLog)
             return;
         // Each entry is a colour-tagged, timestamped line for the Text component's rich text.
-        builder.Append("<color=white>[")
+        lock (builder)
+            builder.Append("<color=white>[")
             .Append(System.DateTime.Now.ToString())
             .Append("]")
             .Append(log)
@@ -84,7 +85,8 @@ public class HelperLog : MonoBehaviour {
     {
         if (!activeLog)
             return;
-        builder.Append("<color=yellow>[")
+        lock (builder)
+            builder.Append("<color=yellow>[")
             .Append(System.DateTime.Now.ToString())
             .Append("]")
             .Append(log)
@@ -99,7 +101,8 @@ public class HelperLog : MonoBehaviour {
     {
         if (!activeLog)
             return;
-        builder.Append("<color=red>[")
+        lock (builder)
+            builder.Append("<color=red>[")
             .Append(System.DateTime.Now.ToString())
             .Append("]")
             .Append(log)
@@ -119,7 +122,8 @@ public class HelperLog : MonoBehaviour {
         {
             // The text is a snapshot. Logs added later appear only the next time the panel is
             // shown.
-            logText.text = builder.ToString();
+            lock (builder)
+                logText.text = builder.ToString();
         }
     }
 }

@@ -73,7 +73,9 @@ public class PopupTutorial : sPopup
 		// Closing waits until end of frame, so closing during Show is delayed until after it
 		// finishes.
 		yield return Yielder.waitForEndOfFrame;
-		SoundSystem.soundEffects.PlaySoundEffect (buttonSound, 1.0f);
+		// No click sound when the popup closed itself, with no tutorial shown.
+		if (currentTutorial != null)
+			SoundSystem.soundEffects.PlaySoundEffect (buttonSound, 1.0f);
 		base.ForceClose ();
 	}
 }

@@ -156,8 +156,8 @@ public class PopupWin : sPopup
 		star3.SetActive (false);
 		panelObj.SetActive (true);
 		panelObjAnimator.Play (key_appear);
-		// Reads the length of the state current in the frame Play is called, which may still be
-		// the previous state.
+		// Waits one frame so the state info belongs to the appear clip.
+		yield return Yielder.waitForEndOfFrame;
 		float time = panelObjAnimator.GetCurrentAnimatorStateInfo (0).length;
 		yield return Yielder.GetTimeYielder (time);
 
@@ -173,7 +173,7 @@ public class PopupWin : sPopup
 		bool animatedTwoStar = false;
 		bool animatedThreeStar = false;
 		while (currentScore < targetScore) {
-			currentScore += scoreIncreasePerSec * Time.deltaTime;
+			currentScore = Mathf.Min (currentScore + scoreIncreasePerSec * Time.deltaTime, targetScore);
 			scoreText.text = string.Format ("Score : {0}", (int)currentScore);
 			// Each star fires once when the counted score first goes past its threshold.
 			if (!animatedOneStar && currentScore > oneStarMarkPoint) {
@@ -197,7 +197,7 @@ public class PopupWin : sPopup
 			yield return Yielder.waitForEndOfFrame;
 		}
 
-		// The final text shows the exact score, since the counter can overshoot.
+		// The final text shows the exact score.
 		scoreText.text = string.Format ("Score : {0}", targetScore);
 
 		if (showrate) {

@@ -169,9 +169,10 @@ public class SUCrossPromotion : BaseSUUnit
                     bigAd.LoadItem(json.smart_more_app.big_ad);
                     foreach(CrossPromotionItem cri in smallAd)
                     {
-                        // Small entries fill the slots in order, one per slot, so the response
-                        // needs at least as many small entries as there are slots.
-                        cri.LoadItem(json.smart_more_app.small_ad[count++]);
+                        // Small entries fill the slots in order, one per slot; slots past the
+                        // last entry stay empty.
+                        if(count < json.smart_more_app.small_ad.Length)
+                            cri.LoadItem(json.smart_more_app.small_ad[count++]);
                     }
 
                     if(moreGameButton != null)

@@ -24,14 +24,14 @@ public class SUGame : MonoBehaviour
 
 	void Awake()
 	{
-		// The first instance wins and initialises the units; any later copy destroys its
-		// GameObject.
+		// The first instance wins and initialises the units (unless Instance already found and
+		// initialised it); any later copy destroys its GameObject.
 		if(instance == null)
 		{
 			instance = this;
 			instance.Init();
 		}
-		else
+		else if(instance != this)
 		{
 			Destroy(gameObject);
 		}

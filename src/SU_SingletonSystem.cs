@@ -27,7 +27,7 @@ public class SU_SingletonSystem<T> : MonoBehaviour, ISystem where T : MonoBehavi
     protected virtual void Awake()
     {
         // The first instance is kept across scene loads. Any later duplicate destroys itself.
-        if (instance == null)
+        if (instance == null || instance == this)
         {
             instance = GetComponent<T>();
             if (initAtStart == true)
@@ -60,6 +60,7 @@ public class SU_SingletonSystem<T> : MonoBehaviour, ISystem where T : MonoBehavi
     }
     protected virtual void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+            instance = null;
     }
 }

@@ -108,7 +108,7 @@ public class ShootContainer : MonoBehaviour
 
     /// <summary>
     /// Returns true when the bubble may keep moving and false when it has been settled into the
-    /// grid this frame.
+    /// grid or swept this frame.
     /// </summary>
     private bool CheckCollisionWhileMoving(Vector3 newPosition)
     {
@@ -216,7 +216,7 @@ public class ShootContainer : MonoBehaviour
                     // The shot is swept instead of placed, so no cell is occupied.
                     myBubble.Sweep();
                     manager.UpdatePosition();//Update immediately
-                    return true;
+                    return false;
                 }
                 else
                 {
@@ -342,7 +342,7 @@ public class ShootContainer : MonoBehaviour
                             gameObject.SetActive(false);
                             enabled = false;
                             manager.UpdatePosition();//Update immediately
-                            return true;
+                            return false;
                         }
 
                         if (push.behaviour.CanChangeTargetBehaviourWhenCollide())
@@ -387,9 +387,6 @@ public class ShootContainer : MonoBehaviour
                         push.Push(pushDir);//push it
                     }
                 }
-                // Only the first cell of the cast result is examined; the loop exits after one
-                // pass whatever it finds.
-                return true;
             }
         }
         return true;

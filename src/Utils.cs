@@ -174,7 +174,8 @@ public class Utils
         }
 
         /// <summary>
-        /// Values inside [min, max] come back unchanged. So does any value when max &lt;= min.
+        /// Values inside [min, max] come back unchanged, values past either end are reflected back
+        /// into it. Any value comes back unchanged when max &lt;= min.
         /// </summary>
         public static float PingPong(float value, float min, float max)
         {
@@ -183,14 +184,14 @@ public class Utils
             if (value > max)
             {
                 float distance = value - max;
-                float _c = (float)(distance - Mathf.Round(distance / dist) * dist);
-                return _c;
+                float _c = Mathf.PingPong(distance, dist);
+                return max - _c;
             }
             else if (value < min)
             {
                 float distance = min - value;
-                float _c = (float)(distance - Mathf.Round(distance / dist) * dist);
-                return dist - _c;
+                float _c = Mathf.PingPong(distance, dist);
+                return min + _c;
             }
             return value;
         }

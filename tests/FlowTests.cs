@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using CrossPromoServer;
 using UnityEngine;
 using Xunit;
 
@@ -366,6 +367,15 @@ public class FlowTests
         again.Do("click CrossClose");
         again.TapLevel(1);
         Assert.NotNull(GameObject.Find("PrestartPopup"));
+        // A big ad and two small ones are enough: the third slot stays empty.
+        string file = Path.GetTempFileName();
+        File.WriteAllText(file, "{\"smart_more_app\":{\"big_ad\":{\"url\":\"b\",\"image\":\"b.png\"},\"small_ad\":["
+            + "{\"url\":\"s1\",\"image\":\"1.png\"},{\"url\":\"s2\",\"image\":\"2.png\"}]},\"number_level_passed_to_rate\":{\"rate_condition\":3}}");
+        using var twoSmall = new AdServer(file);
+        twoSmall.Start();
+        using var fewer = new PlayedGame(adUrl: twoSmall.AdUrl);
+        Until(fewer, () => GameObject.Find("MoreGames") != null);
+        Assert.NotNull(GameObject.Find("MoreGames"));
     }
 
     [Fact]

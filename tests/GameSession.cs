@@ -17,7 +17,7 @@ public sealed class PlayedGame : IDisposable
     readonly Commands commands;
     public readonly string PrefsFile;
 
-    public PlayedGame(string prefsFile = null)
+    public PlayedGame(string prefsFile = null, string adUrl = null)
     {
         if (server == null)
         {
@@ -29,7 +29,7 @@ public sealed class PlayedGame : IDisposable
         Billing.Store.SetAnswerPaidForTests(false);
         Console.SetOut(output);
         commands = new Commands(output);
-        GameScenes.Boot(server.AdUrl);
+        GameScenes.Boot(adUrl ?? server.AdUrl);
         UnityEngine.Random.InitState(7);
         EngineLoop.Run(1f);
     }

@@ -265,7 +265,12 @@ public class PlayTests
         using var g = Level(4);
         Assert.Equal("bubble_22", Drawn(34));
         var ring = Around(34).Where(Has).ToList();
-        Shoot(g, 34);
+        Shoot(g, 34, settle: 0);
+        for (int i = 0; i < 100 && Has(34); i++)
+            g.Do("wait 0.02");
+        g.Do("wait 0.1");
+        Assert.False(Grid.isReadyForNextShot); // the blast holds the next shot back
+        g.Do("wait 3");
         Assert.False(Has(34));
         Assert.All(ring, i => Assert.False(Has(i), "left standing: " + i));
         Assert.Equal("1/3", g.Text("Ducks"));

@@ -27,6 +27,8 @@ namespace UnityEngine
         }
 
         public void Play(string stateName) => Play(stateName, 0);
+        // No play time is kept here, so normalizedTime changes nothing that is reported.
+        public void Play(string stateName, int layer, float normalizedTime) => Play(stateName, layer);
         public void Play(string stateName, int layer)
         {
             var s = m_States.Find(x => x.name == stateName);
